@@ -1,0 +1,11 @@
+namespace MK.Glow {
+	
+	/// <summary>
+	/// Two glow modes: selective or applied to the whole screen.
+	/// </summary>
+	public enum GlowType
+	{
+		Selective,
+		Fullscreen
+	}
+}
