@@ -92,6 +92,7 @@ public class BallManagerScript : MonoBehaviour
 			scoreManager.HideScoreStarsGame ();
 
 		}
+		ChangeColor ();
 		StartCoroutine ("CycleBall");
 	}
 
@@ -117,7 +118,7 @@ public class BallManagerScript : MonoBehaviour
 			Physics.gravity = new Vector3 (0, -21f, 0);
 		else if (currLevel >= 8)
 			Physics.gravity = new Vector3 (0, -23f, 0);
-
+		ChangeColor ();
 	}
 
 	/// <summary>
@@ -246,6 +247,7 @@ public class BallManagerScript : MonoBehaviour
 			if (ballRate < 0.55f)
 				ballRate = 0.55f;
 			currLevel++;
+			ChangeColor ();
 			if (currLevel == 5)
 				Physics.gravity = new Vector3 (0, -17f, 0);
 			else if (currLevel == 6)
@@ -361,6 +363,7 @@ public class BallManagerScript : MonoBehaviour
 		int rand = UnityEngine.Random.Range (1, 11);
 		while (rand == lastColor)
 			rand = UnityEngine.Random.Range (1, 11);
+		lastColor = rand;
 		if (rand == 1) {
 			mainCamera.backgroundColor = colorLevel [0];
 			ballonMaterial.mainTexture = allTextures [0];

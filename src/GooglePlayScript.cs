@@ -21,10 +21,13 @@ public class GooglePlayScript : MonoBehaviour
 
 	public void ShowScore ()
 	{
+		Social.ShowLeaderboardUI ();
 	}
 
 	public static void SubmitScore (int score)
 	{
+		Social.ReportScore (score, GPGSIds.leaderboard_score, (bool success) => {
+		});
 	}
 
 }

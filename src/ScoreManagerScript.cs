@@ -209,6 +209,7 @@ public class ScoreManagerScript : MonoBehaviour {
 			Debug.LogError ("--ScoreManagerScript_CallEnd2--");
 
 			PlayerPrefs.SetInt ("bestScore", score);
+			GooglePlayScript.SubmitScore (score);
 
 			StartCoroutine ("ShowBestLate");
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Show does nothing; only Hide changes the panel, by deactivating it.
+/// Show opens the settings panel by activating it; Hide closes it by deactivating it.
 /// </summary>
 public class SettingsScript : MonoBehaviour {
 
@@ -16,6 +16,7 @@ public class SettingsScript : MonoBehaviour {
 	}
 
 	public void Show(){
+		panel.SetActive (true);
 	}
 
 	public void Hide(){

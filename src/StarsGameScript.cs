@@ -23,8 +23,8 @@ public class StarsGameScript : MonoBehaviour {
 
     void Awake(){
 
-		if (PlayerPrefs.GetInt ("firstTime", 0) == 0) {
-			PlayerPrefs.SetInt ("firstTime", 1);
+		if (PlayerPrefs.GetInt ("firstTimeGift", 0) == 0) {
+			PlayerPrefs.SetInt ("firstTimeGift", 1);
 			NewTimer ();
 		}
 

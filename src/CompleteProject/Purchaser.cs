@@ -78,6 +78,7 @@ namespace CompleteProject
 
             // Add a product to sell / restore by way of its identifier.
             builder.AddProduct( kProductIDConsumableA,ProductType.Consumable);
+            builder.AddProduct( kProductIDConsumableB,ProductType.Consumable);
             // Kick off the remainder of the set-up with an asynchrounous call, passing the configuration 
             // and this class' instance. Expect a response either in OnInitialized or OnInitializeFailed.
             UnityPurchasing.Initialize(this, builder);
@@ -254,9 +255,9 @@ namespace CompleteProject
 					// TryParse leaves cost at 0 when the localized price string has currency
 					// symbols or local separators.
 					double.TryParse(args.purchasedProduct.metadata.localizedPriceString, out cost);
-					if((bool)GameObject.Find("AdsManager"))
+					if((bool)GameObject.Find("VIDEOREWARD"))
 					{
-						GameObject.Find("AdsManager").GetComponent<AdsManagerScript>().HideBanner();
+						GameObject.Find("VIDEOREWARD").GetComponent<AdsManagerScript>().HideBanner();
 					}
                 }
                  
