@@ -19,13 +19,14 @@ namespace UnityEngine
 	public class GameObject : Object
 	{
 		internal readonly List<Component> components = new List<Component> ();
-		internal bool activeSelf = true;
 		public string tag = "Untagged";
 		public int layer;
 
 		public Transform transform { get; private set; }
 
 		public GameObject gameObject { get { return this; } }
+
+		public bool activeSelf { get; private set; } = true;
 
 		/// <summary>
 		/// Naming typeof(RectTransform) among the components gives the object a RectTransform.
