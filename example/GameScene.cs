@@ -165,7 +165,6 @@ public class GameScene
 		var noAds = Press ("no-ads", canvas, n => purchaser.BuyConsumable ("no_ads")).gameObject;
 		noAds.name = "remove_ads";
 		score.noAds = moveBasket.noAds = noAds;
-		score.noAdsCorner = new GameObject ("no-ads-corner");
 		Press ("stars", canvas, n => moveBasket.StartGameStars ());
 		Press ("buy-stars", canvas, n => purchaser.BuyConsumable ("stars_25"));
 		Press ("restore", canvas, n => purchaser.RestorePurchases ());
@@ -290,7 +289,6 @@ public class GameScene
 		ads.scoreManager = score;
 		ads.starsScript = stars;
 		ads.askRate = Panel ("rate", canvas);
-		ads.goProtectPlay = new GameObject ("protect-play");
 
 		ballManager.newTransform = balls.Select (b => b.transform).ToArray ();
 		ballManager.myBall = balls;

@@ -201,14 +201,10 @@ namespace UnityEngine.Purchasing.Security
 {
 	public interface IPurchaseReceipt
 	{
-		string productID { get; }
 	}
 
 	public class GooglePlayReceipt : IPurchaseReceipt
 	{
-		public string productID { get; internal set; }
-
-		public string packageName { get; internal set; }
 	}
 
 	public class IAPSecurityException : Exception
@@ -250,7 +246,7 @@ namespace UnityEngine.Purchasing.Security
 				var payload = (Dictionary<string, object>)MiniJson.JsonDecode ((string)wrapper ["Payload"]);
 				var json = (Dictionary<string, object>)MiniJson.JsonDecode ((string)payload ["json"]);
 				if ((string)wrapper ["Store"] == "GooglePlay" && (string)json ["packageName"] == appId)
-					return new IPurchaseReceipt[] { new GooglePlayReceipt { productID = (string)json ["productId"], packageName = appId } };
+					return new IPurchaseReceipt[] { new GooglePlayReceipt () };
 			} catch (Exception) {
 				// a receipt that does not parse is refused below
 			}

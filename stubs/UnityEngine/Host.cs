@@ -29,7 +29,7 @@ namespace UnityEngine
 		static double physicsClock;
 		static string prefsPath;
 
-		public static bool paused { get; private set; }
+		static bool paused;
 
 		public static bool quit { get; private set; }
 
@@ -44,6 +44,7 @@ namespace UnityEngine
 			routines.Clear ();
 			Physics.colliders.Clear ();
 			Physics.bodies.Clear ();
+			Physics.touching.Clear ();
 			started = paused = quit = false;
 			time = realtime = physicsClock = 0;
 			startClock = DateTime.Now;

@@ -62,7 +62,7 @@ namespace UnityEngine
 		public static Vector3 gravity;
 		internal static readonly List<Collider> colliders = new List<Collider> ();
 		internal static readonly List<Rigidbody> bodies = new List<Rigidbody> ();
-		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)> ();
+		internal static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)> ();
 
 		static bool Moving (Rigidbody body)
 		{

@@ -90,9 +90,6 @@ namespace UnityEngine
 		English,
 		French,
 		German,
-		Italian,
-		Japanese,
-		Spanish,
 		Unknown
 	}
 
@@ -121,7 +118,7 @@ namespace UnityEngine
 					locale = Environment.GetEnvironmentVariable ("LANG") ?? "";
 				if (locale.StartsWith ("zh"))
 					return locale.StartsWith ("zh_TW") || locale.StartsWith ("zh_HK") ? SystemLanguage.ChineseTraditional : SystemLanguage.ChineseSimplified;
-				var codes = new [] { "en", "fr", "de", "it", "ja", "es" };
+				var codes = new [] { "en", "fr", "de" };
 				int i = Array.IndexOf (codes, locale.Split ('_', '.') [0]);
 				return i < 0 ? SystemLanguage.Unknown : SystemLanguage.English + i;
 			}
