@@ -73,7 +73,7 @@ public class GameScene
 		return animator;
 	}
 
-	Button Press (string name, Transform parent, Action<int> press, bool active = true)
+	Button AddButton (string name, Transform parent, Action<int> press, bool active = true)
 	{
 		var button = Add<Button> (name, parent, active);
 		buttons [name] = (button, press);
@@ -162,20 +162,20 @@ public class GameScene
 		score.bestScoreMenu = Label ("best-menu", canvas);
 		score.maxPerfectMenu = Label ("max-perfect-menu", canvas);
 		score.textScore = Label ("score", canvas);
-		var noAds = Press ("no-ads", canvas, n => purchaser.BuyConsumable ("no_ads")).gameObject;
+		var noAds = AddButton ("no-ads", canvas, n => purchaser.BuyConsumable ("no_ads")).gameObject;
 		noAds.name = "remove_ads";
 		score.noAds = moveBasket.noAds = noAds;
-		Press ("stars", canvas, n => moveBasket.StartGameStars ());
-		Press ("buy-stars", canvas, n => purchaser.BuyConsumable ("stars_25"));
-		Press ("restore", canvas, n => purchaser.RestorePurchases ());
-		var skinsButton = Press ("skins", canvas, n => panelSkins.ShowAll ());
+		AddButton ("stars", canvas, n => moveBasket.StartGameStars ());
+		AddButton ("buy-stars", canvas, n => purchaser.BuyConsumable ("stars_25"));
+		AddButton ("restore", canvas, n => purchaser.RestorePurchases ());
+		var skinsButton = AddButton ("skins", canvas, n => panelSkins.ShowAll ());
 		score.notifImage = panelSkins.notifImage = skinsButton.gameObject.AddComponent<Image> ();
 		var settings = Add<SettingsScript> ("settings-control");
 		settings.panel = Panel ("settings", canvas);
-		Press ("settings", canvas, n => settings.Show ());
-		Press ("settings-close", settings.panel.transform, n => settings.Hide ());
+		AddButton ("settings", canvas, n => settings.Show ());
+		AddButton ("settings-close", settings.panel.transform, n => settings.Hide ());
 		var googlePlay = Add<GooglePlayScript> ("google-play");
-		Press ("leaderboard", canvas, n => googlePlay.ShowScore ());
+		AddButton ("leaderboard", canvas, n => googlePlay.ShowScore ());
 		Add<FacebookScript> ("facebook");
 		Add<VibrationScript> ("vibration");
 		Add<AnalyticsEventScript> ("analytics");
@@ -199,7 +199,7 @@ public class GameScene
 		starsGame.timerGift = Label ("gift-timer", canvas);
 		starsGame.imageGiftGrey = Add<Image> ("gift-grey", canvas);
 		starsGame.imageGiftYellow = Add<Image> ("gift-yellow", canvas);
-		starsGame.buttonGift = Press ("gift", canvas, n => {
+		starsGame.buttonGift = AddButton ("gift", canvas, n => {
 			ads.PlayRewarded ("stars");
 			starsGame.ResetTimer ();
 		});
@@ -233,15 +233,15 @@ public class GameScene
 		var goContinue = Panel ("continue", end);
 		score.goContinue = new [] { goContinue, Add<Transform> ("continue-text", end, false).gameObject, Add<Transform> ("continue-video", end, false).gameObject };
 		score.circleBlue = goContinue.AddComponent<Image> ();
-		Press ("continue", goContinue.transform, n => score.AskRewarded ());
+		AddButton ("continue", goContinue.transform, n => score.AskRewarded ());
 		score.goRetry = Panel ("retry", end);
-		Press ("retry", score.goRetry.transform, n => score.Reset ());
+		AddButton ("retry", score.goRetry.transform, n => score.Reset ());
 
 		// New skin won.
 		score.popUpSkin = Panel ("new-skin", canvas);
 		score.allBalls = Many (35, i => Add<Image> ("new-skin-" + i, score.popUpSkin.transform));
-		Press ("equip", score.popUpSkin.transform, n => score.EquipSkin ());
-		Press ("new-skin-close", score.popUpSkin.transform, n => score.CloseSkins ());
+		AddButton ("equip", score.popUpSkin.transform, n => score.EquipSkin ());
+		AddButton ("new-skin-close", score.popUpSkin.transform, n => score.CloseSkins ());
 
 		// Skins panel and the mission pop-up of a locked skin.
 		panelSkins.allGO = skinsPanel;
@@ -258,8 +258,8 @@ public class GameScene
 		});
 		panelSkins.allInfo = Many (35, i => Add<Transform> ("info", panelSkins.allBalls [i]).gameObject);
 		panelSkins.mystereGO = Many (8, i => Add<Transform> ("mystery", panelSkins.allBalls [i]).gameObject);
-		Press ("skin", skinsPanel.transform, n => panelSkins.SelectSkins (n));
-		Press ("skins-close", skinsPanel.transform, n => panelSkins.Hide ());
+		AddButton ("skin", skinsPanel.transform, n => panelSkins.SelectSkins (n));
+		AddButton ("skins-close", skinsPanel.transform, n => panelSkins.Hide ());
 		panelSkins.panelMissions = Panel ("mission", canvas);
 		var mission = panelSkins.panelMissions.transform;
 		panelSkins.animPop = Anim ("mission", mission);
@@ -268,7 +268,7 @@ public class GameScene
 		panelSkins.explain = Label ("mission-goal", mission);
 		panelSkins.valueProgress = Label ("mission-progress", mission);
 		panelSkins.sliderPop = Add<Slider> ("mission-slider", mission);
-		Press ("mission-close", mission, n => panelSkins.HidePopMissions ());
+		AddButton ("mission-close", mission, n => panelSkins.HidePopMissions ());
 
 		// Calendar.
 		var calendar = Add<CalendarScript> ("calendar-control");
@@ -276,7 +276,7 @@ public class GameScene
 		calendar.yellowBackground = Many (7, i => Add<Transform> ("day-" + (i + 1), calendar.calendarGO.transform, false).gameObject);
 		calendar.missionsScript = missions;
 		calendar.starsScript = stars;
-		Press ("calendar-close", calendar.calendarGO.transform, n => calendar.CloseCalendar ());
+		AddButton ("calendar-close", calendar.calendarGO.transform, n => calendar.CloseCalendar ());
 
 		// The scripts' references to each other.
 		score.starsScript = stars;

@@ -19,7 +19,7 @@ public abstract class Play : IDisposable
 	{
 		File.Delete (prefs);
 		Console.SetOut (output);
-		game = Restart ();
+		Restart ();
 	}
 
 	public void Dispose ()

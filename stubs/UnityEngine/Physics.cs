@@ -81,8 +81,10 @@ namespace UnityEngine
 			var now = new HashSet<(Collider, Collider)> ();
 			foreach (var body in bodies.Where (Moving).ToList ()) {
 				var a = body.GetComponent<Collider> ();
+				if (a == null)
+					continue;
 				foreach (var b in colliders.ToArray ()) {
-					if (a == null || !a.gameObject.activeInHierarchy)
+					if (!a.gameObject.activeInHierarchy)
 						break;
 					if (a == b || !b.gameObject.activeInHierarchy || !Overlap (a, b) || !now.Add ((a, b)))
 						continue;
