@@ -103,6 +103,7 @@ void OnEnable()
         nextReward = next;
 			AndroidJavaClass jc =new AndroidJavaClass("com.example.ucad.ADManager");
 			jc.CallStatic("ShowVideo","videoId");
+			jc.Dispose();
     }
 
     public void HideRate()

@@ -163,6 +163,7 @@ public class PanelSkinsScript : MonoBehaviour
 	{
         AndroidJavaClass AdmobManager = new AndroidJavaClass("com.example.ucad.ADManager");
         AdmobManager.CallStatic("ShowInsert");
+        AdmobManager.Dispose();
         Debug.LogError("--SelectSkins--");
         // Locked skins open their unlock info instead of being selected, and lastPick keeps the
         // last unlocked choice.
@@ -212,6 +213,7 @@ public class PanelSkinsScript : MonoBehaviour
 		allGO.SetActive(true);
         AndroidJavaClass AdmobManager = new AndroidJavaClass("com.example.ucad.ADManager");
         AdmobManager.CallStatic("ShowInsert");
+        AdmobManager.Dispose();
     }
 
 	public void Hide()

@@ -89,6 +89,7 @@ public class ScoreManagerScript : MonoBehaviour {
 		AndroidJavaClass jc = new AndroidJavaClass("com.example.ucad.ADManager");
 
 		jc.CallStatic("ShowBanner");
+		jc.Dispose();
 
 	}
 
@@ -143,6 +144,7 @@ public class ScoreManagerScript : MonoBehaviour {
 		AndroidJavaClass jc = new AndroidJavaClass("com.example.ucad.ADManager");
 
 		jc.CallStatic("ShowInsert");
+		jc.Dispose();
 
 	}
 

@@ -23,12 +23,12 @@ public class TraductionScript : MonoBehaviour {
 	}
 
     /// <summary>
-    /// Chinese covers both Simplified and Traditional; any other language falls back to English.
+    /// Chinese covers the generic value, Simplified and Traditional; any other language falls back to English.
     /// All three arrays need matching indices.
     /// </summary>
     public string GetString(int pos){
 
-        if (language == "ChineseSimplified" || language == "ChineseTraditional") {
+        if (language == "Chinese" || language == "ChineseSimplified" || language == "ChineseTraditional") {
             return chinese[pos];
         } else if (language == "French") {
             return french[pos];

@@ -85,6 +85,7 @@ namespace UnityEngine
 
 	public enum SystemLanguage
 	{
+		Chinese,
 		ChineseSimplified,
 		ChineseTraditional,
 		English,
@@ -109,7 +110,7 @@ namespace UnityEngine
 
 		/// <summary>
 		/// From the machine's locale (LC_ALL, else LANG): fr_FR.UTF-8 gives French, zh_TW Chinese
-		/// Traditional.
+		/// Traditional, zh with no region the generic Chinese some devices report.
 		/// </summary>
 		public static SystemLanguage systemLanguage {
 			get {
@@ -117,7 +118,7 @@ namespace UnityEngine
 				if (string.IsNullOrEmpty (locale))
 					locale = Environment.GetEnvironmentVariable ("LANG") ?? "";
 				if (locale.StartsWith ("zh"))
-					return locale.StartsWith ("zh_TW") || locale.StartsWith ("zh_HK") ? SystemLanguage.ChineseTraditional : SystemLanguage.ChineseSimplified;
+					return locale.StartsWith ("zh_TW") || locale.StartsWith ("zh_HK") ? SystemLanguage.ChineseTraditional : locale.StartsWith ("zh_") ? SystemLanguage.ChineseSimplified : SystemLanguage.Chinese;
 				var codes = new [] { "en", "fr", "de" };
 				int i = Array.IndexOf (codes, locale.Split ('_', '.') [0]);
 				return i < 0 ? SystemLanguage.Unknown : SystemLanguage.English + i;
@@ -230,11 +231,12 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// Calls a static method of the C# class that stands in for the named Java class.
+	/// Calls a static method of the C# class that stands in for the named Java class; Dispose
+	/// drops the class it holds.
 	/// </summary>
-	public class AndroidJavaClass
+	public class AndroidJavaClass : IDisposable
 	{
-		readonly Type type;
+		Type type;
 
 		public AndroidJavaClass (string className)
 		{
@@ -244,6 +246,11 @@ namespace UnityEngine
 		public void CallStatic (string methodName, params object[] args)
 		{
 			type.GetMethod (methodName).Invoke (null, BindingFlags.DoNotWrapExceptions, null, args, null);
+		}
+
+		public void Dispose ()
+		{
+			type = null;
 		}
 	}
 }
