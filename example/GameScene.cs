@@ -33,12 +33,17 @@ public class GameScene
 		return scene;
 	}
 
-	static T Add<T> (string name, Transform parent = null, bool active = true) where T : Component, new ()
+	static GameObject Make (string name, Transform parent = null, bool active = true)
 	{
 		var go = new GameObject (name);
 		go.transform.parent = parent;
 		go.SetActive (active);
-		return go.AddComponent<T> ();
+		return go;
+	}
+
+	static T Add<T> (string name, Transform parent = null, bool active = true) where T : Component, new ()
+	{
+		return Make (name, parent, active).AddComponent<T> ();
 	}
 
 	static GameObject Box (string name, Transform parent, float x, float y, float width, float height, bool trigger = false)
@@ -59,9 +64,7 @@ public class GameScene
 
 	GameObject Panel (string name, Transform parent = null, bool active = false)
 	{
-		var panel = new GameObject (name);
-		panel.transform.parent = parent;
-		panel.SetActive (active);
+		var panel = Make (name, parent, active);
 		panels.Add (panel);
 		return panel;
 	}
@@ -144,8 +147,8 @@ public class GameScene
 			body.transform.position = new Vector3 (0, 30, 0);
 			body.gameObject.AddComponent<Collider> ();
 			var skin = Add<BallSkinScript> ("skin", body.transform);
-			skin.AllSkins = Many (35, s => Add<Transform> ("skin-" + s, skin.transform, s == 0).gameObject);
-			skin.stars = Add<Transform> ("star", skin.transform, false).gameObject;
+			skin.AllSkins = Many (35, s => Make ("skin-" + s, skin.transform, s == 0));
+			skin.stars = Make ("star", skin.transform, false);
 			var ball = body.gameObject.AddComponent<BallScript> ();
 			ball.scoreManager = score;
 			ball.ballSkins = skin;
@@ -221,17 +224,16 @@ public class GameScene
 		score.ParticlesScores = Many (8, i => Add<ParticleSystem> ("score-particles", canvas));
 
 		// End of a round.
-		var end = new GameObject ("end").transform;
-		end.parent = canvas;
+		var end = Make ("end", canvas).transform;
 		score.panelEnd = Anim ("end", end);
 		score.scoreEnd = Label ("score-end", end);
 		score.bestScore = Label ("best-end", end);
 		score.maxPerfectEnd = Label ("max-perfect-end", end);
 		score.bestGO = Panel ("best", end);
 		score.newRecordText = Label ("new-record", score.bestGO.transform);
-		score.allFireWorks = Many (5, i => Add<Transform> ("firework", score.bestGO.transform, false).gameObject);
+		score.allFireWorks = Many (5, i => Make ("firework", score.bestGO.transform, false));
 		var goContinue = Panel ("continue", end);
-		score.goContinue = new [] { goContinue, Add<Transform> ("continue-text", end, false).gameObject, Add<Transform> ("continue-video", end, false).gameObject };
+		score.goContinue = new [] { goContinue, Make ("continue-text", end, false), Make ("continue-video", end, false) };
 		score.circleBlue = goContinue.AddComponent<Image> ();
 		AddButton ("continue", goContinue.transform, n => score.AskRewarded ());
 		score.goRetry = Panel ("retry", end);
@@ -256,8 +258,8 @@ public class GameScene
 			Add<Image> ("ballon", entry);
 			return entry;
 		});
-		panelSkins.allInfo = Many (35, i => Add<Transform> ("info", panelSkins.allBalls [i]).gameObject);
-		panelSkins.mystereGO = Many (8, i => Add<Transform> ("mystery", panelSkins.allBalls [i]).gameObject);
+		panelSkins.allInfo = Many (35, i => Make ("info", panelSkins.allBalls [i]));
+		panelSkins.mystereGO = Many (8, i => Make ("mystery", panelSkins.allBalls [i]));
 		AddButton ("skin", skinsPanel.transform, n => panelSkins.SelectSkins (n));
 		AddButton ("skins-close", skinsPanel.transform, n => panelSkins.Hide ());
 		panelSkins.panelMissions = Panel ("mission", canvas);
@@ -273,7 +275,7 @@ public class GameScene
 		// Calendar.
 		var calendar = Add<CalendarScript> ("calendar-control");
 		calendar.calendarGO = Panel ("calendar", canvas);
-		calendar.yellowBackground = Many (7, i => Add<Transform> ("day-" + (i + 1), calendar.calendarGO.transform, false).gameObject);
+		calendar.yellowBackground = Many (7, i => Make ("day-" + (i + 1), calendar.calendarGO.transform, false));
 		calendar.missionsScript = missions;
 		calendar.starsScript = stars;
 		AddButton ("calendar-close", calendar.calendarGO.transform, n => calendar.CloseCalendar ());

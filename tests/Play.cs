@@ -68,7 +68,7 @@ public abstract class Play : IDisposable
 	/// </summary>
 	protected void Until (Func<bool> condition, float seconds = 30)
 	{
-		for (int n = 0; n < seconds * 60 && !condition (); n++)
+		for (int n = 0; n < seconds * Application.targetFrameRate && !condition (); n++)
 			Host.Frame ();
 		Assert.True (condition ());
 	}

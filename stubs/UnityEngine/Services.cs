@@ -117,11 +117,14 @@ namespace UnityEngine
 				string locale = Environment.GetEnvironmentVariable ("LC_ALL");
 				if (string.IsNullOrEmpty (locale))
 					locale = Environment.GetEnvironmentVariable ("LANG") ?? "";
-				if (locale.StartsWith ("zh"))
-					return locale.StartsWith ("zh_TW") || locale.StartsWith ("zh_HK") ? SystemLanguage.ChineseTraditional : locale.StartsWith ("zh_") ? SystemLanguage.ChineseSimplified : SystemLanguage.Chinese;
-				var codes = new [] { "en", "fr", "de" };
-				int i = Array.IndexOf (codes, locale.Split ('_', '.') [0]);
-				return i < 0 ? SystemLanguage.Unknown : SystemLanguage.English + i;
+				if (locale.StartsWith ("zh_TW") || locale.StartsWith ("zh_HK"))
+					return SystemLanguage.ChineseTraditional;
+				if (locale.StartsWith ("zh_"))
+					return SystemLanguage.ChineseSimplified;
+				var languages = new Dictionary<string, SystemLanguage> {
+					{ "zh", SystemLanguage.Chinese }, { "en", SystemLanguage.English }, { "fr", SystemLanguage.French }, { "de", SystemLanguage.German }
+				};
+				return languages.TryGetValue (locale.Split ('_', '.') [0], out var language) ? language : SystemLanguage.Unknown;
 			}
 		}
 	}
