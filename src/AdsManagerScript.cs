@@ -121,10 +121,10 @@ void OnEnable()
 
 	}
 	
-	public void VedioReward(string ag){
+	public void VedioReward(string result){
 		Debug.LogError("rewardADview VedioReward");
 		// Only the exact "playCompleted" result grants a reward; other results are ignored.
-		if("playCompleted".Equals(ag))
+		if("playCompleted".Equals(result))
 		{    Debug.Log("======VedioReward===========");
 			AdinCubeRewardedEventManager_OnAdCompleted();
 		}

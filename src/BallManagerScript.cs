@@ -405,24 +405,24 @@ public class BallManagerScript : MonoBehaviour
 		myBall [pos].isKinematic = false;
 		myBall [pos].velocity = Vector3.zero;
 
-		float assistForce;
-		float rand = 0;
+		float sideForce;
+		float divisor;
 		// Lower spawns get a lower divisor range, so a larger sideways share of force.
 		if (y > 5)
-			rand = Random.Range (1.8f, 3f);
+			divisor = Random.Range (1.8f, 3f);
 		else if (y < 2)
-			rand = Random.Range (1.4f, 2.5f);
+			divisor = Random.Range (1.4f, 2.5f);
 		else
-			rand = Random.Range (1.6f, 3f);
+			divisor = Random.Range (1.6f, 3f);
 
-		assistForce = force / rand;
+		sideForce = force / divisor;
 		if (spawnSide < 70) {
 			if (!direction)
-				assistForce = -1f * assistForce;
+				sideForce = -1f * sideForce;
 			// Small balls after the first reuse the first ball's sideways force so the burst
 			// follows one path.
 			if ((!procLine) || (procLine && saveForce == 0)) {
-				myBall [pos].AddForce (assistForce, force, 0);
+				myBall [pos].AddForce (sideForce, force, 0);
 			} else
 				myBall [pos].AddForce (saveForce, force, 0);
 			if (direction)
@@ -435,7 +435,7 @@ public class BallManagerScript : MonoBehaviour
 		}
 
 		if (procLine && (countProc == randomSmallBall)) {
-			saveForce = assistForce;
+			saveForce = sideForce;
 		}
 		pos++;
 		if (pos >= newTransform.Length)

@@ -55,11 +55,10 @@ public class CalendarScript : MonoBehaviour
 	void NextTimer ()
 	{
 		PlayerPrefs.DeleteKey ("timeCalendar"); 
-		int now = 24;
-		int nowInt = (now - DateTime.Now.Hour) - 1;
-		int nowMin = (60 - DateTime.Now.Minute) - 1;
-		int nowSec = 60 - DateTime.Now.Second;
-		timeReward = ReadTimestamp ("timeCalendar", UnbiasedTime.Instance.Now ().AddHours (nowInt).AddMinutes (nowMin).AddSeconds (nowSec));
+		int hoursLeft = (24 - DateTime.Now.Hour) - 1;
+		int minutesLeft = (60 - DateTime.Now.Minute) - 1;
+		int secondsLeft = 60 - DateTime.Now.Second;
+		timeReward = ReadTimestamp ("timeCalendar", UnbiasedTime.Instance.Now ().AddHours (hoursLeft).AddMinutes (minutesLeft).AddSeconds (secondsLeft));
 		WriteTimestamp ("timeCalendar", timeReward);
 	}
 

@@ -25,14 +25,14 @@ public class DetectBallScript : MonoBehaviour
 	void OnTriggerEnter (Collider other)
 	{
 		if (other.tag == "ball") {
-			BallScript asssisBall = other.GetComponent <BallScript> ();
+			BallScript ball = other.GetComponent <BallScript> ();
 			if (currDetector == detector.detector_1) { // detector 1 ball in into trigger
-				asssisBall.CanPointNow ();
-			} else if ((asssisBall.canPoint) && currDetector == detector.detector_2) { // detector 2 ball thruw the basket
-				asssisBall.ValidPoint ();
-				scoreManager.Score (asssisBall.canSwitch, asssisBall.stars);
+				ball.CanPointNow ();
+			} else if ((ball.canPoint) && currDetector == detector.detector_2) { // detector 2 ball thruw the basket
+				ball.ValidPoint ();
+				scoreManager.Score (ball.canSwitch, ball.stars);
 			} else if (currDetector == detector.detector_3) { // detector 3 if ball dont pass trought the basket
-				asssisBall.RemovePoint ();
+				ball.RemovePoint ();
 			}
 		}
 	}

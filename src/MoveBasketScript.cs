@@ -8,7 +8,7 @@ public class MoveBasketScript : MonoBehaviour
 {
 	public Transform basketTrans;
 	public Vector3 offset;
-	int sav;
+	int savTouch;
 	public float speed = 1;
 	Vector3 newPos;
 	
@@ -162,7 +162,7 @@ public class MoveBasketScript : MonoBehaviour
 					
 					if(touch.phase ==  TouchPhase.Began) 
 					{
-						sav = i;
+						savTouch = i;
 						RaycastHit hit;
 						Ray ray = Camera.main.ScreenPointToRay(Input.GetTouch(i).position);
 						// Layer mask 256 is bit 8, so only colliders on layer 8 can place the

@@ -161,9 +161,9 @@ public class PanelSkinsScript : MonoBehaviour
 
 	public void SelectSkins(int value)
 	{
-        AndroidJavaClass AdmobManager = new AndroidJavaClass("com.example.ucad.ADManager");
-        AdmobManager.CallStatic("ShowInsert");
-        AdmobManager.Dispose();
+        AndroidJavaClass adManager = new AndroidJavaClass("com.example.ucad.ADManager");
+        adManager.CallStatic("ShowInsert");
+        adManager.Dispose();
         Debug.LogError("--SelectSkins--");
         // Locked skins open their unlock info instead of being selected, and lastPick keeps the
         // last unlocked choice.
@@ -211,9 +211,9 @@ public class PanelSkinsScript : MonoBehaviour
 		notifImage.enabled = false;
 		RefreshAvailable();
 		allGO.SetActive(true);
-        AndroidJavaClass AdmobManager = new AndroidJavaClass("com.example.ucad.ADManager");
-        AdmobManager.CallStatic("ShowInsert");
-        AdmobManager.Dispose();
+        AndroidJavaClass adManager = new AndroidJavaClass("com.example.ucad.ADManager");
+        adManager.CallStatic("ShowInsert");
+        adManager.Dispose();
     }
 
 	public void Hide()

@@ -125,13 +125,13 @@ public class StarsGameScript : MonoBehaviour {
 
 	System.DateTime ReadTimestamp(string key, DateTime defaultValue)
     {
-        long temp = Convert.ToInt64(PlayerPrefs.GetString(key, "0"));
-        if (temp == 0)
+        long stamp = Convert.ToInt64(PlayerPrefs.GetString(key, "0"));
+        if (stamp == 0)
         {
             return defaultValue;
         } else {
 
-            return DateTime.FromBinary(temp);
+            return DateTime.FromBinary(stamp);
         }
         
     }

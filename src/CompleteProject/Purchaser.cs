@@ -35,7 +35,7 @@ namespace CompleteProject
         /// Restore callback is cached in a static field, so every restore call reuses the same
         /// delegate.
         /// </summary>
-        static System.Action<bool> bf;
+        static System.Action<bool> restoreCallback;
         void Awake()
         {
            
@@ -162,7 +162,7 @@ namespace CompleteProject
                 var apple = m_StoreExtensionProvider.GetExtension<IAppleExtensions>();
                 // Begin the asynchronous process of restoring purchases. Expect a confirmation response in 
                 // the Action<bool> below, and ProcessPurchase if there are previously purchased products to restore.
-                apple.RestoreTransactions(bf ?? (bf = (bool result) => { 
+                apple.RestoreTransactions(restoreCallback ?? (restoreCallback = (bool result) => { 
                     Debug.Log("RestorePurchases continuing: " + result + ". If no further messages, no purchases available to restore.");
                 } ));
                 
