@@ -154,7 +154,6 @@ public class BallManagerScript : MonoBehaviour
 		else
 			spawnSide = Random.Range (0, 70);
 		x = 0;
-		y = 0;
 		y = Random.Range (-1f, 7f);
 		countBall++;
 		if (spawnSide < 35) {

@@ -167,8 +167,7 @@ public class CalendarScript : MonoBehaviour
 	/// <param name="time">The time value to store in player preferences.</param>
 	void WriteTimestamp (string key, DateTime time)
 	{
-		string tString = time.ToBinary ().ToString ();
-		PlayerPrefs.SetString (key, tString);
+		PlayerPrefs.SetString (key, time.ToBinary ().ToString ());
 	}
 	#endregion
 }

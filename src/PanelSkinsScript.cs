@@ -172,13 +172,12 @@ public class PanelSkinsScript : MonoBehaviour
 			PopPanel(value);
 			return;
 		}
-		int lastIndex = lastSelected;
 		selectRect.position = allBalls[value].position;
 		for(int i = 0;i<allBallsSkin.Length;i++)
 		{
 			// Each skin renderer gets both the old and new index so it can switch from the
 			// previous skin.
-			allBallsSkin[i].ChangeSkins(lastIndex,value);
+			allBallsSkin[i].ChangeSkins(lastSelected,value);
 		}
 		lastSelected = value;
 		PlayerPrefs.SetInt("lastPick",value);

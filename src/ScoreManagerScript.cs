@@ -338,8 +338,6 @@ public class ScoreManagerScript : MonoBehaviour {
 		if(!canReceiveScore)
 			return;
 
-		int iRed = UnityEngine.Random.Range(0, 100);
-
 		#if UNITY_ANDROID && !UNITY_EDITOR
 		iOSHapticFeedback.Instance.Trigger (iOSHapticFeedback.iOSFeedbackType.ImpactLight);
 		#endif

@@ -88,15 +88,9 @@ namespace UnityEngine.Purchasing
 		public string id, storeSpecificId;
 	}
 
-	public class ProductMetadata
-	{
-		public string localizedPriceString = "0.99";
-	}
-
 	public class Product
 	{
 		public ProductDefinition definition;
-		public ProductMetadata metadata = new ProductMetadata ();
 		public bool availableToPurchase = true;
 		public string receipt;
 	}

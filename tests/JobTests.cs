@@ -51,9 +51,11 @@ public class JobTests : Play
 	{
 		var ground = GameObject.Find ("ground");
 		ground.SetActive (false);
+		game.basket.gameObject.SetActive (false);
 		Tap ();
 		Until (() => Text ("level") == "等级2");
 		ground.SetActive (true);
+		game.basket.gameObject.SetActive (true);
 		Follow (false);
 		Assert.True (Open ("continue"));
 		Press ("continue");

@@ -247,15 +247,10 @@ namespace CompleteProject
                     // scene without them simply skips that step.
                     if (GameObject.Find("remove_ads"))
                     {
-                        GameObject.Find("remove_ads").gameObject.SetActive(false);
+                        GameObject.Find("remove_ads").SetActive(false);
                     }
                     
-                    string myTR = args.purchasedProduct.definition.id;
-					double cost = 0; 
-					// TryParse leaves cost at 0 when the localized price string has currency
-					// symbols or local separators.
-					double.TryParse(args.purchasedProduct.metadata.localizedPriceString, out cost);
-					if((bool)GameObject.Find("VIDEOREWARD"))
+					if(GameObject.Find("VIDEOREWARD"))
 					{
 						GameObject.Find("VIDEOREWARD").GetComponent<AdsManagerScript>().HideBanner();
 					}
