@@ -1,10 +1,6 @@
 using UnityEngine;
 
 public class ChangeBallLayerScript : MonoBehaviour {
-	public ChangeBallLayerScript()
-	{
-	}
-
 	// Use this for initialization
 	void Start () {
 	

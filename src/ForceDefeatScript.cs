@@ -3,10 +3,6 @@ using UnityEngine;
 public class ForceDefeatScript : MonoBehaviour
 {
 
-    public ForceDefeatScript()
-    {
-    }
-
     // Use this for initialization
     void Start()
     {
